@@ -8,7 +8,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using CryptoUtils;
+using static DralaDor.CryptoUtils;
 
 #endregion
 

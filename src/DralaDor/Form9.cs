@@ -9,7 +9,7 @@ namespace DralaDor
     using System.Security.Cryptography.Xml;
     using System.Windows.Forms;
     using System.Xml;
-    using DralaDor.CryptoUtils;
+    using static DralaDor.CryptoUtils;
     using static DralaDor.CryptoUtils.CertUtils;
 
     /// <summary>

@@ -6,8 +6,8 @@ namespace DralaDor
     using System.Security.Cryptography.Pkcs;
     using System.Security.Cryptography.X509Certificates;
     using System.Windows.Forms;
-    using CryptoUtils;
-    using static CryptoUtils.CertUtils;
+    using static DralaDor.CryptoUtils;
+    using static DralaDor.CryptoUtils.CertUtils;
 
     /// <summary>
     /// Help popup UI class.

@@ -302,6 +302,19 @@ namespace DralaDor
         }
 
         /// <summary>
+        /// Индекси на колоните в таблицата, която GetCertTable създава
+        /// </summary>
+        public enum DataTableColumn
+        {
+            Id = 0,
+            DisplayName = 1,
+            SerialNumber = 2,
+            Subject = 3,
+            ValidFromTo = 4,
+            Issuer = 5
+        };
+
+        /// <summary>
         /// Създава нова празна таблица за сертификати с нужните колони
         /// </summary>
         /// <param name="CertTable">Таблицата, която се създава наново</param>
@@ -441,7 +454,7 @@ namespace DralaDor
             /// <param name="AdditionalCommands"></param>
             /// <returns></returns>
             public static bool ContextMnuAdd(string FileExtension, string MenuValue, string ApplicationPathAndName, 
-                string AdditionalCommands)
+                string AdditionalCommands = null)
             {
                 bool Result = true;
                 ApplicationPathAndName = "\"" + ApplicationPathAndName + "\"";

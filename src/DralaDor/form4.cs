@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.Resources;
-using Utils;
+using static DralaDor.Utils;
 #endregion
 
 namespace DralaDor
