@@ -172,11 +172,8 @@ namespace DralaDor
                 case 1: saveFileSigned.Title = "Dorrinix - Tool, Signed file..."; break;
                 default: break;
             }
-            saveFileSigned.ShowDialog();
-
-            // If the save dialog is cancelled, the file name is left unchanged, which is not empty
-            // here. This check therefore only catches a name the user cleared.
-            if (saveFileSigned.FileName == "")
+            // A cancelled dialog, or a name the user cleared, writes nothing.
+            if (saveFileSigned.ShowDialog() == DialogResult.Cancel || saveFileSigned.FileName == "")
             {
                 signedTmp = null;
                 Close();

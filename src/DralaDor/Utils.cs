@@ -124,11 +124,11 @@ namespace DralaDor
             int PathLen = FileAndPathName.Length - 1;
             System.Text.StringBuilder sbFileName = new System.Text.StringBuilder();
 
-            // Only a backslash counts as a separator. A string without one is returned whole, and
-            // a trailing backslash gives "".
+            // Only the platform's separator counts (a backslash on Windows). A string without one
+            // is returned whole, and a trailing separator gives "".
             for (int I = PathLen; I >= 0; I--)
             {
-                if (FileAndPathName.Substring(I,1) == "\\")
+                if (FileAndPathName[I] == Path.DirectorySeparatorChar)
                 {
                     break;
                 }
@@ -264,7 +264,7 @@ namespace DralaDor
             string sWorkPath = "";
             for (int cnt1 = N - 1; cnt1 >= 0; cnt1--)
             {
-                if (PathAndFileName.Substring(cnt1, 1) == "\\")
+                if (PathAndFileName[cnt1] == Path.DirectorySeparatorChar)
                 {
                     sWorkPath = PathAndFileName.Substring(0, cnt1 + 1);
                     break;
