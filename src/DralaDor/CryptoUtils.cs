@@ -1014,9 +1014,12 @@ namespace DralaDor
                 {
                     Decryptor = new EnvelopedCms();
                     Decryptor.Decode(EncryptedContent);
-                    // Decrypt searches the user's certificate stores for a recipient certificate
-                    // that has a private key, and it throws when none matches.
-                    Decryptor.Decrypt();
+                    // Decrypt searches the user's personal store for a recipient certificate that
+                    // has a private key, and it throws when none matches.
+                    X509Store userStore = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                    userStore.Open(OpenFlags.ReadOnly);
+                    Decryptor.Decrypt(userStore.Certificates);
+                    userStore.Close();
                     DecryptedResult = Decryptor.Encode();
                 }
                 catch (Exception ex)

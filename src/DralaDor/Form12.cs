@@ -114,15 +114,15 @@ namespace DralaDor
 			// case.
 			FileHelper.GetFileLenght((FilePath+FileName), ref flen);
 			// The size limit is checked before the whole file is read into memory.
-			if(flen>Vars.Sys.MaxBytesEncryptFileLenght)
+			if(flen>Vars.Sys.MaxBytesDecryptFileLenght)
 			{
 				switch(Vars.Sys.LangIndex)
 				{
 					case 0:
-						System.Windows.Forms.MessageBox.Show("Декриптирането е прекратено, причина: Файлът е прекалено голям.\nМаксималната големина на файла може да е " + Vars.Sys.MaxMBEncryptFileLenght.ToString() + "MB.",	"Dorrinix - Tool",	MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+						System.Windows.Forms.MessageBox.Show("Декриптирането е прекратено, причина: Файлът е прекалено голям.\nМаксималната големина на файла може да е " + Vars.Sys.MaxMBDecryptFileLenght.ToString() + "MB.",	"Dorrinix - Tool",	MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 						break;
 					case 1:
-						System.Windows.Forms.MessageBox.Show("File for decrypting is to large. Max file lenght is " + Vars.Sys.MaxMBEncryptFileLenght.ToString() + "MB.", "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+						System.Windows.Forms.MessageBox.Show("File for decrypting is to large. Max file lenght is " + Vars.Sys.MaxMBDecryptFileLenght.ToString() + "MB.", "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 						break;
 				}
 				return;
