@@ -32,10 +32,11 @@ namespace Security.Tests
 			Vars.Sys.FileFromCmdLine = null;
 		}
 
-		static System.Collections.Generic.List<string> Generate()
+		static System.Collections.Generic.List<string> Generate(Action<Form6> then = null)
 		{
 			Form6 form = new Form6();
 			var messages = Ui.Run(form.Show);
+			then?.Invoke(form);
 			form.Close();
 			return messages;
 		}
@@ -43,7 +44,7 @@ namespace Security.Tests
 		[Fact]
 		public void Generate_WritesRequestAndGrantedReplyForTheFile()
 		{
-			Assert.Equal(new[] { Vars.Messages.PrcComplete_ENG }, Generate());
+			Assert.Equal(new[] { Vars.Messages.PrcComplete_ENG }, Generate(HelpOpens));
 			TimeStampRequest request = new TimeStampRequest(File.ReadAllBytes(file + ".tsq"));
 			TimeStampResponse response = new TimeStampResponse(File.ReadAllBytes(file + ".tsr"));
 			response.Validate(request);
@@ -91,10 +92,15 @@ namespace Security.Tests
 			Assert.StartsWith("0x", fields[3]);
 			Assert.Contains("CN=Test TSA", fields[4]);
 
+			HelpOpens(form);
+			form.Close();
+		}
+
+		static void HelpOpens(Form form)
+		{
 			string help = null;
 			Ui.Run(() => Click(form, "lnkTsHelp"), f => { help = ((FormHelp)f).lblHelp.Text; f.Close(); });
 			Assert.Equal(Vars.Messages.lnkHelpTimeStamp_ENG, help);
-			form.Close();
 		}
 
 		static void Click(Form form, string link)
