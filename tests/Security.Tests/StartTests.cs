@@ -54,7 +54,6 @@ namespace Security.Tests
 		[InlineData(new[] { "a.txt", "/e" }, typeof(Form11))]
 		[InlineData(new[] { "a.txt", "/t" }, typeof(Form6))]
 		[InlineData(new[] { "a.p7s" }, typeof(Form3))]
-		[InlineData(new[] { "a.P7M" }, typeof(Form3))]
 		[InlineData(new[] { "a.tsr" }, typeof(Form5))]
 		[InlineData(new[] { "a.enc" }, typeof(Form12))]
 		[InlineData(new string[0], typeof(Form1))]

@@ -20,12 +20,13 @@ namespace Security.Tests
 	/// </summary>
 	public static class TestEnv
 	{
-		public static readonly string Dir = Path.Combine(Path.GetTempPath(), "security-tests-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+		public static readonly string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testrun") + Path.DirectorySeparatorChar;
 		public static readonly string Certs = Dir + "certs" + Path.DirectorySeparatorChar;
 		public static readonly int CrlPort = FreePort();
 
 		static TestEnv()
 		{
+			if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
 			Directory.CreateDirectory(Dir);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Dir + ".config");
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Dir + "registry");
@@ -89,7 +90,7 @@ namespace Security.Tests
 
 	/// <summary>
 	/// Answers the windows that a call opens: message boxes are read and closed with their first
-	/// button (OK or Yes), other new windows get the given steps in turn.
+	/// button (OK or Yes), other new windows get the given steps in turn, and any more are closed.
 	/// </summary>
 	public static class Ui
 	{
@@ -117,6 +118,7 @@ namespace Security.Tests
 						Action<Form> step = steps[next++];
 						form.BeginInvoke((Action)(() => step(form)));
 					}
+					else form.BeginInvoke((Action)form.Close);
 				}
 			};
 			timer.Start();
