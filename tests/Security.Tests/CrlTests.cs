@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using DralaDor;
 using Xunit;
@@ -15,7 +16,7 @@ namespace Security.Tests
 			Vars.Sys.LangIndex = 1;
 		}
 
-		bool Check(string cert, string crl, bool online, out System.Collections.Generic.List<string> messages)
+		bool Check(string cert, string crl, bool online, out List<string> messages)
 		{
 			byte[] certBytes = File.ReadAllBytes(TestEnv.Certs + cert);
 			byte[] crlBytes = crl == null ? null : File.ReadAllBytes(TestEnv.Certs + crl);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -32,7 +33,7 @@ namespace Security.Tests
 			Vars.Sys.FileFromCmdLine = null;
 		}
 
-		static System.Collections.Generic.List<string> Generate(Action<Form6> then = null)
+		static List<string> Generate(Action<Form6> then = null)
 		{
 			Form6 form = new Form6();
 			var messages = Ui.Run(form.Show);
