@@ -27,6 +27,29 @@ namespace DralaDor
                 }
             }
 
+            /// <summary>
+            /// Проверява подписа на TimeStamp токена с удостоверението на TSA, което токенът носи,
+            /// и веригата на това удостоверение до доверен корен към момента на заверката
+            /// </summary>
+            public static bool TimeStampTokenIsValid(Org.BouncyCastle.Tsp.TimeStampToken Token)
+            {
+                try
+                {
+                    foreach (Org.BouncyCastle.X509.X509Certificate TsaCert in Token.GetCertificates("Collection").GetMatches(Token.SignerID))
+                    {
+                        // подпис, период на валидност и предназначение timeStamping
+                        Token.Validate(TsaCert);
+                        X509Chain Chain = new X509Chain();
+                        Chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                        Chain.ChainPolicy.VerificationTime = Token.TimeStampInfo.GenTime;
+                        return Chain.Build(new X509Certificate2(TsaCert.GetEncoded()));
+                    }
+                }
+                catch { }
+                // токен без удостоверение на TSA или с невалиден подпис
+                return false;
+            }
+
             public static string GetAlgByOID(string AlgOID)
             {
                 Oid AlgoObject = new Oid(AlgOID);

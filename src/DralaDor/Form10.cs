@@ -431,6 +431,7 @@ namespace DralaDor
                 if(OpenDlg.FileName == "")
                     {
                     // няма избран файл
+                    OpenDlg.Dispose();
                     return;
                     } 
 
@@ -533,7 +534,8 @@ namespace DralaDor
                     }
                 else
                     {
-                    result = signedXml.CheckSignature();
+                    // без удостоверение ключът в KeyInfo не е свързан с никого - подписът не се приема
+                    result = false;
                     }
 
                 }

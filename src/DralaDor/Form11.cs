@@ -104,6 +104,9 @@ namespace DralaDor
 
     private void rdoStoreMy_CheckedChanged(object sender, EventArgs e)
     {
+      // Also raised for the button being unchecked; only the checked store is loaded.
+      if (!this.rdoStoreMy.Checked)
+        return;
       this.certStoreSel = CryptoUtils.CertUtils.CertificateStoreSelector.My;
       // Switching stores rebuilds the table and resets the selection. A failed load closes the
       // form.
@@ -114,6 +117,8 @@ namespace DralaDor
 
     private void rdoStoreOther_CheckedChanged(object sender, EventArgs e)
     {
+      if (!this.rdoStoreOther.Checked)
+        return;
       this.certStoreSel = CryptoUtils.CertUtils.CertificateStoreSelector.OtherPeople;
       if (this.LoadCertsFromStore())
         return;
@@ -176,7 +181,7 @@ namespace DralaDor
               MessageBox.Show("Грешка при опит да бъде записан файл, причина:\n" + ex.Message, "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
               break;
             case 1:
-              MessageBox.Show("Грешка при опит да бъде записан файл, причина:\n" + ex.Message, "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+              MessageBox.Show("Write file error:\n" + ex.Message, "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
               break;
           }
         }
@@ -223,7 +228,10 @@ namespace DralaDor
           fileDialog.ShowDialog();
           // An empty FileName means the dialog was cancelled.
           if (fileDialog.FileName == "")
+          {
+            fileDialog.Dispose();
             return;
+          }
           fileName = Utils.GetFileNameFromPath(fileDialog.FileName);
           path = Utils.GetPathNoFileName(fileDialog.FileName);
           fileDialog.Dispose();

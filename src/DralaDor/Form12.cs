@@ -47,7 +47,8 @@ namespace DralaDor
 				this.Text = Utils.GetFileNameFromPath(Vars.Sys.FileFromCmdLine) + ", Dorrinix - Tool";
 				// With FileFromCmdLine set, the click handler skips the open dialog and loads that
 				// file directly.
-				btnFileInput.PerformClick();
+				// PerformClick does nothing while the form is still hidden, so the handler is called.
+				btnFileInput_Click(this, EventArgs.Empty);
 			}
 		}
 		
@@ -96,6 +97,7 @@ namespace DralaDor
 					this.Text = "Dorrinix - Tool";
 					encryptedData = null;
 					AlgName = null;
+					dlg1.Dispose();
 					System.GC.Collect();
 					return;
 				}

@@ -462,6 +462,10 @@ namespace DralaDor {
 						System.Windows.Forms.MessageBox.Show("File is signed: " + fileUserName_dest, "Dorrinix - Tool", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
 						break;
 				}
+			} else {
+				//not written - nothing to timestamp
+				Close();
+				return;
 			}
 			fileBytes = null;
 			//send signature file for TS
@@ -527,7 +531,7 @@ namespace DralaDor {
 						System.Windows.Forms.MessageBox.Show("Грешка при опит да бъде записан файл, причина:\n" + ex.Message, "Dorrinix - Tool", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
 						break;
 					case 1:
-						System.Windows.Forms.MessageBox.Show("Грешка при опит да бъде записан файл, причина:\n" + ex.Message, "Dorrinix - Tool", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+						System.Windows.Forms.MessageBox.Show("Write file error:\n" + ex.Message, "Dorrinix - Tool", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
 						break;
 				}
 			}

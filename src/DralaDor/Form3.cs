@@ -470,7 +470,7 @@ namespace DralaDor
 			lblResPeriod.Text = "";
 			lblResDN.Text = "";
 			if (Vars.Sys.FileFromCmdLine != null)
-				btnCheckFile.PerformClick();
+				btnCheckFile_Click(this, EventArgs.Empty);	// PerformClick does nothing while the form is hidden
 		}
 
 		private void Form3_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -597,9 +597,9 @@ namespace DralaDor
 			try
 			{
 				if (!SignatureIsDetached) {
-					Process.Start(Vars.Sys.TempPath + fileName);
+					Process.Start(Vars.Sys.TempPath + fileName)?.Dispose();
 				} else {
-					Process.Start(FilePath + fileName);
+					Process.Start(FilePath + fileName)?.Dispose();
 				}
 			}
 			catch (Exception E)
@@ -657,8 +657,10 @@ namespace DralaDor
 						break;
 				}
 				FileDlg.ShowDialog();
-				if (FileDlg.FileName == "")
+				if (FileDlg.FileName == "") {
+					FileDlg.Dispose();
 					return;
+				}
 				FileName = Utils.GetFileNameFromPath(FileDlg.FileName);
 				FilePath = Utils.GetPathNoFileName(FileDlg.FileName);
 				FileDlg.Dispose();

@@ -273,7 +273,7 @@ namespace DralaDor
                     MessageBox.Show("Грешка при опит да бъде записан файл, причина:" + "\n" + (ex).Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
                     case 1:
-                    MessageBox.Show("Грешка при опит да бъде записан файл, причина:" + "\n" + (ex).Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show("Write file error:" + "\n" + (ex).Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
                     default: break;
                 }

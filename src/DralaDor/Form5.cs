@@ -213,8 +213,8 @@ namespace DralaDor
 
             btnValidate.Enabled = false;
 
-            // if we have FileFromCmdLine we call btnLoad_Click manually 
-            if (Vars.Sys.FileFromCmdLine != null) btnLoad.PerformClick();
+            // if we have FileFromCmdLine we call btnLoad_Click manually (PerformClick does nothing while the form is hidden)
+            if (Vars.Sys.FileFromCmdLine != null) btnLoad_Click(this, EventArgs.Empty);
 
         }
 
@@ -239,6 +239,7 @@ namespace DralaDor
         private void btnLoad_Click(object sender, System.EventArgs e)      // Load btn 
         {
             tsr = null;
+            btnValidate.Enabled = false;    // enabled again only for a valid response
 
             String filename, path;
             Boolean err;
@@ -254,7 +255,7 @@ namespace DralaDor
                     case 1: dlgFile.Title = "Dorrinix - Tool, TimeStamp response file..."; break;
                 }
                 dlgFile.ShowDialog();
-                if (dlgFile.FileName == "") return;
+                if (dlgFile.FileName == "") { dlgFile.Dispose(); return; }
                 
                 filename = Utils.GetFileNameFromPath(dlgFile.FileName);
                 path = Utils.GetPathNoFileName(dlgFile.FileName);
@@ -326,13 +327,15 @@ namespace DralaDor
 
             byte[] buff = null, hash = null;
             if (!FileHelper.FileRead(path + filename, ref buff)) return;                                   // err reading file
-            DralaDor.CryptoUtils.Common.HashSHA1(ref buff, ref hash);
+            // hash with the algorithm of the response's message imprint
+            hash = Org.BouncyCastle.Security.DigestUtilities.CalculateDigest(tsr.TimeStampToken.TimeStampInfo.MessageImprintAlgOid, buff);
             buff = null;
 
             String hashBin = Convert.ToBase64String(hash);
 
 
-            if (this.hashTs != hashBin)
+            // the imprint must match the file and the token must be signed by a trusted TSA
+            if (this.hashTs != hashBin || !DralaDor.CryptoUtils.Common.TimeStampTokenIsValid(tsr.TimeStampToken))
             {
                 switch (Vars.Sys.LangIndex)
                 {
@@ -374,7 +377,7 @@ namespace DralaDor
                     frm5b.txtSerNum.Text = "0x" + Utils.ConvertBytesToHex(ref buff, "");
 
                     frm5b.txtTimeStamp.Text = tsr.TimeStampToken.TimeStampInfo.GenTime.ToString("dd-MM-yy HH:mm:ss") + " (GMT)";
-                    buff = tsr.TimeStampToken.TimeStampInfo.Accuracy.Seconds.PositiveValue.ToByteArray();
+                    buff = tsr.TimeStampToken.TimeStampInfo.Accuracy?.Seconds?.PositiveValue.ToByteArray();    // accuracy is optional
 
                     frm5b.txtIssuer.Text = DralaDor.CryptoUtils.Common.OIDTextReplacer(tsr.TimeStampToken.SignerID.IssuerAsString + "\r\n") .Replace("\\", "");
                 }
@@ -388,6 +391,7 @@ namespace DralaDor
                         case 1: MessageBox.Show("Invalid TimeStamp response.", "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Information); break;
                     }
                     FormReset(); 
+                    return;
                 }
                 finally
                 {

@@ -100,7 +100,7 @@ private void Form6_Load(object sender, System.EventArgs e) {
 			if (Vars.Sys.FileFromCmdLine != null || Vars.Sys.SignedFileToTS != null) {
 				// Runs the generate handler at once when a file came from the command line or the
 				// verify tab, and then disables manual loading.
-				btnGenerate.PerformClick();
+				btnGenerate_Click(this, EventArgs.Empty);	// PerformClick does nothing while the form is hidden
 				btnGetFile.Enabled = false;
 			}
 		}
@@ -186,6 +186,7 @@ private void Form6_Load(object sender, System.EventArgs e) {
 			buf8192 = null;
 
 			TimeStampRequestGenerator reqGen = new TimeStampRequestGenerator();
+			reqGen.SetCertReq(true);	// the reply carries the TSA certificate, which verification needs
 			// SHA-1 digest of the whole file content. Every request carries the same nonce, 100.
 			TimeStampRequest request = reqGen.Generate(TspAlgorithms.Sha1, sha1Arr, BigInteger.ValueOf(100));
 			byte[] reqData = request.GetEncoded();
@@ -218,7 +219,7 @@ private void Form6_Load(object sender, System.EventArgs e) {
 			TimeStampResponse response = null;
 			HttpWebResponse con_resp = null;
 			byte[] data = null;
-			bool correctContentType = true; // correct content type of response from server
+			bool correctContentType = true; // correct content type and content of response from server
 
 			try {
 				using ( Stream requestStream = con.GetRequestStream()) {
@@ -235,7 +236,14 @@ private void Form6_Load(object sender, System.EventArgs e) {
 							// A malformed reply throws here and is handled by the catch below.
 							// What gets saved is the re-encoding, not the raw bytes received.
 							response = new TimeStampResponse(stemp);
-							data = response.GetEncoded();
+							// A reply for another request throws here too; a rejected reply or one that a
+							// trusted TSA did not sign is an invalid reply.
+							response.Validate(new TimeStampRequest(reqData));
+							if (response.TimeStampToken == null || !CryptoUtils.Common.TimeStampTokenIsValid(response.TimeStampToken)) {
+								correctContentType = false;
+							} else {
+								data = response.GetEncoded();
+							}
 						}
 					}
 				}

@@ -281,7 +281,8 @@ namespace DralaDor
                     return;
                 }
 
-                CertX509 = new X509Certificate2(CertBytes);
+                // Bytes that are not a certificate are reported by GetCertificateInfo below.
+                try { CertX509 = new X509Certificate2(CertBytes); } catch (CryptographicException) { }
             }
 
             // Заредя информация за удостоверението
@@ -860,6 +861,8 @@ namespace DralaDor
             certStoreHelper = null;
 
             // DataSource is set again on every load, so the combo always shows the current table.
+            // Items of a bound combo cannot be cleared, so the old binding is dropped first.
+            cmboCertSelect.DataSource = null;
             cmboCertSelect.Items.Clear();
             cmboCertSelect.DataSource = dt;
             cmboCertSelect.DisplayMember = dt.Columns[1].ColumnName;

@@ -231,7 +231,7 @@ namespace DralaDor
                 switch (Vars.Sys.LangIndex)
                 {
                     case 0: MessageBox.Show("Грешка при опит да бъде записан файл, причина:\n" + ex.Message, "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Warning); break;
-                    case 1: MessageBox.Show("Грешка при опит да бъде записан файл, причина:\n" + ex.Message, "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Warning); break;
+                    case 1: MessageBox.Show("Write file error:\n" + ex.Message, "Dorrinix - Tool", MessageBoxButtons.OK, MessageBoxIcon.Warning); break;
                 }
             } // display preview cert. with windows dialog
         } // lnkCertView_LinkClicked
@@ -311,9 +311,9 @@ namespace DralaDor
             }
 
             this.Text = fileName + ", Dorrinix - Tool";
-            // Example: "invoice.xml" gives "invoice.signed.xml". String.Replace is case-sensitive
-            // and replaces every occurrence.
-            signFileName = fileName.Replace(".xml", ".signed.xml");
+            // Example: "invoice.xml" gives "invoice.signed.xml" and "A.XML" gives "A.signed.XML", so
+            // the signed copy never takes the source file's name.
+            signFileName = System.IO.Path.GetFileNameWithoutExtension(fileName) + ".signed" + System.IO.Path.GetExtension(fileName);
 
             // if signed file with same name exist
             if (FileHelper.FileExist(filePath + signFileName))
@@ -488,8 +488,8 @@ namespace DralaDor
             }
             else
             {
-                // store file name for processing
-                Vars.Sys.SignedFileToTS = filePath + fileName;
+                // store signed file name for processing
+                Vars.Sys.SignedFileToTS = filePath + signFileName;
 
                 // Shown modally, so this form closes only after the timestamp form returns.
                 form6 = new Form6();

@@ -92,9 +92,9 @@ namespace DralaDor
       bool result = true;
       try
       {
-        // The buffer size equals the data length, and FileStream throws on a size of zero, so an
-        // empty array fails here and shows the write error instead of creating an empty file.
-        using (System.IO.FileStream outFile = new FileStream(FilePath, FileMode.Create, System.IO.FileAccess.Write, FileShare.None,  binaryBuffer.Length, true))
+        // The buffer size equals the data length, but at least 1, since FileStream throws on a
+        // size of zero; an empty array makes an empty file.
+        using (System.IO.FileStream outFile = new FileStream(FilePath, FileMode.Create, System.IO.FileAccess.Write, FileShare.None,  Math.Max(binaryBuffer.Length, 1), true))
         {
           using(System.IO.BinaryWriter outWriter = new System.IO.BinaryWriter(outFile))
           {
@@ -134,9 +134,9 @@ namespace DralaDor
       stringBuffer = null;
       try
       {
-        // Like the byte overload, an empty string gives a zero buffer size here, which throws and
-        // shows the write error instead of writing an empty file.
-        using (System.IO.FileStream outFile = new FileStream(FilePath, FileMode.Create, System.IO.FileAccess.Write, FileShare.None,  binaryBuffer.Length, true))
+        // Like the byte overload, an empty string still gives a buffer size of 1 and writes an
+        // empty file.
+        using (System.IO.FileStream outFile = new FileStream(FilePath, FileMode.Create, System.IO.FileAccess.Write, FileShare.None,  Math.Max(binaryBuffer.Length, 1), true))
         {
           using(System.IO.BinaryWriter outWriter = new System.IO.BinaryWriter(outFile))
           {

@@ -197,9 +197,9 @@ namespace DralaDor
 
                     for (cnt2 = cnt1; cnt2 < Lenght2; cnt2++)
                     {
-                        // When the last character is reached, everything from the value start to
-                        // the end of the data is returned.
-                        if (cnt2 + 1 == Lenght2)
+                        // When the last character is reached and it is not the terminator,
+                        // everything from the value start to the end of the data is returned.
+                        if (cnt2 + 1 == Lenght2 && fileData.Substring(cnt2, 1) != endOfValue)
                         {
                             output = fileData.Substring(cnt1, Lenght2 - cnt1);
                             // sStop ends the outer loop after the first match, so later
@@ -406,10 +406,12 @@ namespace DralaDor
                     key.SetValue("", identifierDecription);
                     // Icon is appended directly to Vars.Sys.ProgPath, so it must be a name
                     // relative to that folder. It may include an icon index such as ",0".
-                    key.CreateSubKey("DefaultIcon").SetValue("", Vars.Sys.ProgPath + Icon);
+                    using (Microsoft.Win32.RegistryKey subKey = key.CreateSubKey("DefaultIcon"))
+                        subKey.SetValue("", Vars.Sys.ProgPath + Icon);
                     // The shell replaces "%1" with the opened file's path. The quotes keep paths
                     // with spaces together as one argument.
-                    key.CreateSubKey(@"shell\open\command").SetValue("", ApplicationPathAndName + " \"%1\"");
+                    using (Microsoft.Win32.RegistryKey subKey = key.CreateSubKey(@"shell\open\command"))
+                        subKey.SetValue("", ApplicationPathAndName + " \"%1\"");
                     key.Close();
 
                     key = null;
@@ -462,8 +464,7 @@ namespace DralaDor
                 Microsoft.Win32.RegistryKey key = null;
                 try
                 {
-                    key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(FileExtension);
-                    key = key.CreateSubKey(@"shell\" + MenuValue + @"\command");
+                    key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(FileExtension + @"\shell\" + MenuValue + @"\command");
 
                     // Extra arguments go after the quoted file path. A null value adds none, but
                     // an empty string leaves a trailing space.

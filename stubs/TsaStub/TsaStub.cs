@@ -1,7 +1,8 @@
 // Stand-in TimeStamp server (RFC 3161) for trying and testing the program on this machine; it is
 // not a real TSA. It serves HTTP on 127.0.0.1:PORT, takes a POSTed request and answers with a
 // granted reply that BouncyCastle's TimeStampTokenGenerator signs with an RSA key and a TSA
-// certificate (critical extended key usage timeStamping), both made at start.
+// certificate (critical extended key usage timeStamping), both made at start; the replies carry no
+// accuracy. It writes that certificate to tsa.cer in the current folder, for the user's Trust store.
 // Usage: mono TsaStub.exe PORT
 using System;
 using System.Collections;
@@ -24,6 +25,7 @@ namespace TsaStub
 	{
 		private readonly HttpListener listener = new HttpListener();
 		private readonly TimeStampResponseGenerator responseGenerator;
+		public readonly X509Certificate Certificate;
 		private long serial = 0;
 
 		public TsaServer(int port)
@@ -42,10 +44,9 @@ namespace TsaStub
 			certGen.SetNotAfter(DateTime.UtcNow.AddYears(1));
 			certGen.SetPublicKey(keys.Public);
 			certGen.AddExtension(X509Extensions.ExtendedKeyUsage, true, new ExtendedKeyUsage(KeyPurposeID.IdKPTimeStamping));
-			X509Certificate cert = certGen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keys.Private, random));
+			X509Certificate cert = Certificate = certGen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keys.Private, random));
 
 			TimeStampTokenGenerator tokenGen = new TimeStampTokenGenerator(keys.Private, cert, TspAlgorithms.Sha256, "1.2.3.4.1");
-			tokenGen.SetAccuracySeconds(1);
 			tokenGen.SetCertificates(X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(new ArrayList { cert })));
 			responseGenerator = new TimeStampResponseGenerator(tokenGen, TspAlgorithms.Allowed);
 
@@ -92,7 +93,9 @@ namespace TsaStub
 
 		static void Main(string[] args)
 		{
-			new TsaServer(int.Parse(args[0])).Start();
+			TsaServer server = new TsaServer(int.Parse(args[0]));
+			File.WriteAllBytes("tsa.cer", server.Certificate.GetEncoded());
+			server.Start();
 			Console.WriteLine("TimeStamp stand-in on http://127.0.0.1:" + args[0] + "/");
 			Thread.Sleep(Timeout.Infinite);
 		}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using DralaDor;
 using Xunit;
 using static DralaDor.CryptoUtils;
@@ -68,6 +69,18 @@ namespace Security.Tests
 				Assert.False(CertUtils.CheckCertInCRL(ref certBytes, ref crlBytes, true, ref period, ref revocationDate, ref issuer));
 			Assert.Equal(crl, crlBytes);
 			Assert.EndsWith(" (GMT)", revocationDate);
+		}
+
+		[Fact]
+		public void CheckWindow_ReportsAFileThatIsNotACertificate()
+		{
+			Form8 form = new Form8();
+			Ui.Run(form.Show);
+			string notCert = TestEnv.NewFile("not.cer", "not a certificate");
+			var messages = Ui.Run(() => TestEnv.Control<RadioButton>(form, "rdoBtnCertFile").Checked = true, Ui.Choose(notCert));
+			Assert.StartsWith(Vars.Messages.ErrProcessTerm_ENG, Assert.Single(messages));
+			Assert.Equal(messages, Ui.Run(TestEnv.Control<Button>(form, "btnCheck").PerformClick));
+			form.Close();
 		}
 
 		[Fact]

@@ -26,6 +26,10 @@ namespace Security.Tests
 			Assert.Equal(1, Vars.Sys.LangIndex);
 			Assert.False(Vars.Sys.FileAssociate);
 			Assert.Equal("http://127.0.0.1:1/tsa", Vars.Sys.TsaServer);
+
+			File.WriteAllText(ConfFile, "FileAssotiation=0\r\nLanguage=1\r\nTsaServer=http://127.0.0.1:2/tsa\r");
+			Program.ReadConfig();
+			Assert.Equal("http://127.0.0.1:2/tsa", Vars.Sys.TsaServer);
 		}
 
 		[Fact]

@@ -118,7 +118,7 @@ namespace Security.Tests
 						Action<Form> step = steps[next++];
 						form.BeginInvoke((Action)(() => step(form)));
 					}
-					else form.BeginInvoke((Action)form.Close);
+					else if (seen.Remove(form)) form.BeginInvoke((Action)form.Close);	// again on the next tick, if a load in progress kept it open
 				}
 			};
 			timer.Start();

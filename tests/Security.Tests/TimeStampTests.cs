@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using DralaDor;
+using Org.BouncyCastle.Asn1.Cmp;
+using Org.BouncyCastle.Asn1.Tsp;
+using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Tsp;
 using TsaStub;
 using Xunit;
@@ -33,6 +38,16 @@ namespace Security.Tests
 			Vars.Sys.FileFromCmdLine = null;
 		}
 
+		/// <summary>Puts this run's TSA certificate into the user's Trust store.</summary>
+		void TrustTsa()
+		{
+			using (X509Store store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+			{
+				store.Open(OpenFlags.ReadWrite);
+				store.Add(new X509Certificate2(tsa.Certificate.GetEncoded()));
+			}
+		}
+
 		static List<string> Generate(Action<Form6> then = null)
 		{
 			Form6 form = new Form6();
@@ -45,6 +60,7 @@ namespace Security.Tests
 		[Fact]
 		public void Generate_WritesRequestAndGrantedReplyForTheFile()
 		{
+			TrustTsa();
 			Assert.Equal(new[] { Vars.Messages.PrcComplete_ENG }, Generate(HelpOpens));
 			TimeStampRequest request = new TimeStampRequest(File.ReadAllBytes(file + ".tsq"));
 			TimeStampResponse response = new TimeStampResponse(File.ReadAllBytes(file + ".tsr"));
@@ -66,9 +82,36 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void UntrustedMismatchedOrRejectedReply_IsRefused()
+		{
+			Assert.Equal(new[] { Vars.Messages.ErrTsaResponseIsInvalid_ENG }, Generate());
+			Assert.False(File.Exists(file + ".tsr"));
+			TrustTsa();
+			byte[] otherReply = Stamp(TestEnv.NewFile("other.txt", "another file"));
+			byte[] rejected = new TimeStampResp(new PkiStatusInfo(2), null).GetEncoded();
+			int port = TestEnv.FreePort();
+			Vars.Sys.TsaServer = "http://127.0.0.1:" + port + "/";
+			using (TestEnv.Serve(port, "application/timestamp-reply", otherReply))
+				Assert.StartsWith(Vars.Messages.ErrProcessTerm_ENG, Assert.Single(Generate()));
+			using (TestEnv.Serve(port, "application/timestamp-reply", rejected))
+				Assert.Equal(new[] { Vars.Messages.ErrTsaResponseIsInvalid_ENG }, Generate());
+			Assert.False(File.Exists(file + ".tsr"));
+		}
+
+		/// <summary>Asks the TSA for a SHA-256 timestamp of the file and returns the reply.</summary>
+		byte[] Stamp(string path)
+		{
+			TimeStampRequestGenerator generator = new TimeStampRequestGenerator();
+			generator.SetCertReq(true);
+			TimeStampRequest request = generator.Generate(TspAlgorithms.Sha256, SHA256.Create().ComputeHash(File.ReadAllBytes(path)), BigInteger.One);
+			using (WebClient client = new WebClient())
+				return client.UploadData(Vars.Sys.TsaServer, request.GetEncoded());
+		}
+
+		[Fact]
 		public void Check_ShowsTimeAndIssuer_AndVerifiesTheOriginalFileOnly()
 		{
-			Generate();
+			File.WriteAllBytes(file + ".tsr", Stamp(file));
 			Vars.Sys.FileFromCmdLine = file + ".tsr";
 			Form5 form = new Form5();
 			Assert.Empty(Ui.Run(form.Show));
@@ -76,6 +119,8 @@ namespace Security.Tests
 			Assert.Contains("CN=Test TSA", TestEnv.Control<TextBox>(form, "txtIssuer").Text);
 
 			Button validate = TestEnv.Control<Button>(form, "btnValidate");
+			Assert.Equal(new[] { Vars.Messages.TsResponseIsNotValide_ENG }, Ui.Run(validate.PerformClick, Ui.Choose(file)));
+			TrustTsa();
 			Assert.Equal(new[] { Vars.Messages.TsResponseIsValide_ENG }, Ui.Run(validate.PerformClick, Ui.Choose(file)));
 			string other = TestEnv.NewFile("other.txt", "something else");
 			Assert.Equal(new[] { Vars.Messages.TsResponseIsNotValide_ENG }, Ui.Run(validate.PerformClick, Ui.Choose(other)));
@@ -88,8 +133,8 @@ namespace Security.Tests
 				f.Close();
 			}));
 			Assert.Equal("1.2.3.4.1", fields[0]);
-			Assert.Equal(TspAlgorithms.Sha1, fields[1]);
-			Assert.Equal(Convert.ToBase64String(SHA1.Create().ComputeHash(File.ReadAllBytes(file))), fields[2]);
+			Assert.Equal(TspAlgorithms.Sha256, fields[1]);
+			Assert.Equal(Convert.ToBase64String(SHA256.Create().ComputeHash(File.ReadAllBytes(file))), fields[2]);
 			Assert.StartsWith("0x", fields[3]);
 			Assert.Contains("CN=Test TSA", fields[4]);
 
