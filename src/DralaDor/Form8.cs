@@ -281,8 +281,15 @@ namespace DralaDor
                     return;
                 }
 
-                // Bytes that are not a certificate are reported by GetCertificateInfo below.
-                try { CertX509 = new X509Certificate2(CertBytes); } catch (CryptographicException) { }
+                try
+                {
+                    CertX509 = new X509Certificate2(CertBytes);
+                }
+                catch (CryptographicException)
+                {
+                    // Bytes that are not a certificate are reported by GetCertificateInfo below.
+                    CertX509 = null;
+                }
             }
 
             // Заредя информация за удостоверението

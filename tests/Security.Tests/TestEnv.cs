@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using DralaDor;
@@ -49,6 +50,16 @@ namespace Security.Tests
 			int port = ((IPEndPoint)l.LocalEndpoint).Port;
 			l.Stop();
 			return port;
+		}
+
+		/// <summary>Puts a certificate, such as a stand-in TSA's, into the user's Trust store.</summary>
+		public static void Trust(byte[] certificate)
+		{
+			using (X509Store store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+			{
+				store.Open(OpenFlags.ReadWrite);
+				store.Add(new X509Certificate2(certificate));
+			}
 		}
 
 		public static string NewFile(string name, string content)

@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using DralaDor;
 using Org.BouncyCastle.Asn1.Cmp;
@@ -38,16 +37,6 @@ namespace Security.Tests
 			Vars.Sys.FileFromCmdLine = null;
 		}
 
-		/// <summary>Puts this run's TSA certificate into the user's Trust store.</summary>
-		void TrustTsa()
-		{
-			using (X509Store store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
-			{
-				store.Open(OpenFlags.ReadWrite);
-				store.Add(new X509Certificate2(tsa.Certificate.GetEncoded()));
-			}
-		}
-
 		static List<string> Generate(Action<Form6> then = null)
 		{
 			Form6 form = new Form6();
@@ -60,7 +49,7 @@ namespace Security.Tests
 		[Fact]
 		public void Generate_WritesRequestAndGrantedReplyForTheFile()
 		{
-			TrustTsa();
+			TestEnv.Trust(tsa.Certificate.GetEncoded());
 			Assert.Equal(new[] { Vars.Messages.PrcComplete_ENG }, Generate(HelpOpens));
 			TimeStampRequest request = new TimeStampRequest(File.ReadAllBytes(file + ".tsq"));
 			TimeStampResponse response = new TimeStampResponse(File.ReadAllBytes(file + ".tsr"));
@@ -86,7 +75,7 @@ namespace Security.Tests
 		{
 			Assert.Equal(new[] { Vars.Messages.ErrTsaResponseIsInvalid_ENG }, Generate());
 			Assert.False(File.Exists(file + ".tsr"));
-			TrustTsa();
+			TestEnv.Trust(tsa.Certificate.GetEncoded());
 			byte[] otherReply = Stamp(TestEnv.NewFile("other.txt", "another file"));
 			byte[] rejected = new TimeStampResp(new PkiStatusInfo(2), null).GetEncoded();
 			int port = TestEnv.FreePort();
@@ -120,7 +109,7 @@ namespace Security.Tests
 
 			Button validate = TestEnv.Control<Button>(form, "btnValidate");
 			Assert.Equal(new[] { Vars.Messages.TsResponseIsNotValide_ENG }, Ui.Run(validate.PerformClick, Ui.Choose(file)));
-			TrustTsa();
+			TestEnv.Trust(tsa.Certificate.GetEncoded());
 			Assert.Equal(new[] { Vars.Messages.TsResponseIsValide_ENG }, Ui.Run(validate.PerformClick, Ui.Choose(file)));
 			string other = TestEnv.NewFile("other.txt", "something else");
 			Assert.Equal(new[] { Vars.Messages.TsResponseIsNotValide_ENG }, Ui.Run(validate.PerformClick, Ui.Choose(other)));

@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Windows.Forms;
 using System.Xml;
@@ -38,11 +36,7 @@ namespace Security.Tests
 			int port = TestEnv.FreePort();
 			TsaServer tsa = new TsaServer(port);
 			tsa.Start();
-			using (X509Store store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
-			{
-				store.Open(OpenFlags.ReadWrite);
-				store.Add(new X509Certificate2(tsa.Certificate.GetEncoded()));
-			}
+			TestEnv.Trust(tsa.Certificate.GetEncoded());
 			Vars.Sys.TsaServer = "http://127.0.0.1:" + port + "/";
 			string file = TestEnv.NewFile("doc.XML", "<doc>data</doc>");
 			string signed = file.Substring(0, file.Length - 4) + ".signed.XML";
