@@ -447,22 +447,22 @@ namespace DralaDor
                 return Result;
             }
             /// <summary>
-            /// Detects a store that changed since the table was filled. Column 5 of the row must
-            /// hold the issuer and column 2 the serial number, in the same string form that
-            /// X509Certificate2 gives. Any change in the column layout breaks this check.
+            /// Detects a store that changed since the table was filled. The Issuer and SerialNumber
+            /// columns of the row must hold those values in the same string form that
+            /// X509Certificate2 gives.
             /// </summary>
             public static bool CertStoreIsChanged(ref X509Certificate2 CertForCheck, int CertPositionInTable, ref DataTable CertificatesTable)
             {
                 bool StoreIsChanged = false;
                 // The row index must be valid for the table, because the row is read without a
                 // bounds check.
-                if (CertForCheck.Issuer != CertificatesTable.Rows[CertPositionInTable].ItemArray[5].ToString())
+                if (CertForCheck.Issuer != CertificatesTable.Rows[CertPositionInTable].ItemArray[(int)Utils.DataTableColumn.Issuer].ToString())
                 {
                     StoreIsChanged = true;
                 }
                 else
                 {
-                    if (CertForCheck.SerialNumber != CertificatesTable.Rows[CertPositionInTable].ItemArray[2].ToString())
+                    if (CertForCheck.SerialNumber != CertificatesTable.Rows[CertPositionInTable].ItemArray[(int)Utils.DataTableColumn.SerialNumber].ToString())
                     {
                         StoreIsChanged = true;
                     }

@@ -97,9 +97,9 @@ namespace DralaDor
       // SelectedIndex is -1 while the DataSource is being rebound, and no row exists for it then.
       if (this.cmboCertSelect.SelectedIndex < 0)
         return;
-      this.txtCertSerialNumber.Text = this.dt.Rows[this.cmboCertSelect.SelectedIndex].ItemArray[2].ToString();
-      this.txtCertDN.Text = this.dt.Rows[this.cmboCertSelect.SelectedIndex].ItemArray[3].ToString();
-      this.txtCertValidPeriod.Text = this.dt.Rows[this.cmboCertSelect.SelectedIndex].ItemArray[4].ToString();
+      this.txtCertSerialNumber.Text = this.dt.Rows[this.cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.SerialNumber].ToString();
+      this.txtCertDN.Text = this.dt.Rows[this.cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.Subject].ToString();
+      this.txtCertValidPeriod.Text = this.dt.Rows[this.cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.ValidFromTo].ToString();
     }
 
     private void rdoStoreMy_CheckedChanged(object sender, EventArgs e)
@@ -149,7 +149,7 @@ namespace DralaDor
         }
       }
       // The combo's first row is the "-1" placeholder, so combo index N maps to store index N - 1.
-      // For example, SelectedIndex 3 reads store certificate 2, matching row[0] = 2 built in
+      // For example, SelectedIndex 3 reads store certificate 2, matching the Id 2 built in
       // LoadCertsFromStore.
       if (!CryptoUtils.CertUtils.GetCertificateFromStore(this.cmboCertSelect.SelectedIndex - 1, ref this.certBytes, this.certStoreSel))
         this.certBytes = null;
@@ -384,37 +384,35 @@ namespace DralaDor
         // Placeholder row at index 0 with value -1. It shifts every certificate row down by one,
         // which is why store lookups use SelectedIndex - 1.
         System.Data.DataRow row2 = this.dt.NewRow();
-        row2[0] = -1;
-        row2[1] = "";
-        row2[2] = "";
-        row2[3] = "";
-        row2[4] = "";
-        row2[5] = "";
+        row2[(int)Utils.DataTableColumn.Id] = -1;
+        row2[(int)Utils.DataTableColumn.DisplayName] = "";
+        row2[(int)Utils.DataTableColumn.SerialNumber] = "";
+        row2[(int)Utils.DataTableColumn.Subject] = "";
+        row2[(int)Utils.DataTableColumn.ValidFromTo] = "";
+        row2[(int)Utils.DataTableColumn.Issuer] = "";
         this.dt.Rows.Add(row2);
-        // Row columns are 0 store index, 1 CN, 2 serial, 3 subject, 4 validity, 5 issuer.
-        // cmboCertSelect_SelectedIndexChanged reads 2 to 4 by position.
         for (int index = 0; index < certStoreHelper.CertsCount; ++index)
         {
           source = certStoreHelper.GetCertificate(index).Subject;
           row2 = this.dt.NewRow();
-          row2[0] = index;
-          row2[1] = Utils.GetValueFromString("CN=", ref source, ",");
-          row2[2] = certStoreHelper.GetCertificate(index).SerialNumber;
+          row2[(int)Utils.DataTableColumn.Id] = index;
+          row2[(int)Utils.DataTableColumn.DisplayName] = Utils.GetValueFromString("CN=", ref source, ",");
+          row2[(int)Utils.DataTableColumn.SerialNumber] = certStoreHelper.GetCertificate(index).SerialNumber;
           // The subject is split into one RDN per line. For example, "CN=A, O=B" becomes
           // "CN=A\r\nO=B".
-          row2[3] = source.Replace(", ", "\r\n");
+          row2[(int)Utils.DataTableColumn.Subject] = source.Replace(", ", "\r\n");
           // Both dates are converted to UTC so the "(GMT)" suffix holds whatever the local time
           // zone is.
-          row2[4] = certStoreHelper.GetCertificate(index).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + certStoreHelper.GetCertificate(index).NotAfter.ToUniversalTime().ToString() + " (GMT)";
-          row2[5] = certStoreHelper.GetCertificate(index).Issuer;
+          row2[(int)Utils.DataTableColumn.ValidFromTo] = certStoreHelper.GetCertificate(index).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + certStoreHelper.GetCertificate(index).NotAfter.ToUniversalTime().ToString() + " (GMT)";
+          row2[(int)Utils.DataTableColumn.Issuer] = certStoreHelper.GetCertificate(index).Issuer;
           this.dt.Rows.Add(row2);
           row2 = null;
         }
         certStoreHelper.Dispose();
         certStoreHelper = null;
         this.cmboCertSelect.DataSource = this.dt;
-        this.cmboCertSelect.DisplayMember = this.dt.Columns[1].ColumnName;
-        this.cmboCertSelect.ValueMember = this.dt.Columns[0].ColumnName;
+        this.cmboCertSelect.DisplayMember = this.dt.Columns[(int)Utils.DataTableColumn.DisplayName].ColumnName;
+        this.cmboCertSelect.ValueMember = this.dt.Columns[(int)Utils.DataTableColumn.Id].ColumnName;
         this.cmboCertSelect.SelectedIndex = 0;
       }
       return flag;

@@ -487,11 +487,10 @@ namespace DralaDor {
 		private void cmboCertSelect_SelectedIndexChanged(object sender, System.EventArgs e) {
 			if (cmboCertSelect.SelectedIndex < 0) return;
 			// This relies on combo index and dt row index being the same, which holds because the
-			// combo box is bound straight to dt. Item positions 2, 3 and 4 must match the column
-			// order Utils.GetCertTable builds for the serial, subject and validity values.
-			txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[2].ToString();
-			txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[3].ToString();
-			txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[4].ToString();
+			// combo box is bound straight to dt.
+			txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.SerialNumber].ToString();
+			txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.Subject].ToString();
+			txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.ValidFromTo].ToString();
 		}
 
 		private void lnkCertView_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {

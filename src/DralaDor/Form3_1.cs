@@ -210,11 +210,10 @@ namespace DralaDor
         private void cmboCertSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (cmboCertSelect.SelectedIndex < 0) return;
-            // The columns are 2 = serial number, 3 = subject with one RDN per line, 4 = validity
-            // in GMT. Row 0 is the placeholder, so all three fields show empty.
-            txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[2].ToString();
-            txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[3].ToString();
-            txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[4].ToString();
+            // Row 0 is the placeholder, so all three fields show empty.
+            txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.SerialNumber].ToString();
+            txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.Subject].ToString();
+            txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.ValidFromTo].ToString();
         }
 
         private void lnkCertView_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -302,16 +301,14 @@ namespace DralaDor
             else
             {
                 
-                // GetCertTable is expected to give at least six columns. Column 0 is the value
-                // member and column 1 the display text.
                 Utils.GetCertTable(ref dt);
                 //Празен ред - Item[0]
                 DataRow row = null;
                 string certDN = null;
                 row = dt.NewRow();
-                row[0] = -1;
-                row[1] = ""; row[2] = "";
-                row[3] = ""; row[4] = ""; row[5] = "";
+                row[(int)Utils.DataTableColumn.Id] = -1;
+                row[(int)Utils.DataTableColumn.DisplayName] = ""; row[(int)Utils.DataTableColumn.SerialNumber] = "";
+                row[(int)Utils.DataTableColumn.Subject] = ""; row[(int)Utils.DataTableColumn.ValidFromTo] = ""; row[(int)Utils.DataTableColumn.Issuer] = "";
                 dt.Rows.Add(row);
 
                 //Данни за намерените удостоверения
@@ -319,17 +316,17 @@ namespace DralaDor
                 {
                     certDN = certStore.GetCertificate(i).Subject;
                     row = dt.NewRow();
-                    row[0] = i;
+                    row[(int)Utils.DataTableColumn.Id] = i;
                     // This is the CN value of the subject, used as the combo's display text. For
                     // "CN=Name, O=Org" it gives "Name".
-                    row[1] = Utils.GetValueFromString("CN=", ref certDN, ",");
-                    row[2] = certStore.GetCertificate(i).SerialNumber;
+                    row[(int)Utils.DataTableColumn.DisplayName] = Utils.GetValueFromString("CN=", ref certDN, ",");
+                    row[(int)Utils.DataTableColumn.SerialNumber] = certStore.GetCertificate(i).SerialNumber;
                     // The subject is split onto separate lines for display. "CN=A, O=B" becomes
                     // two lines.
-                    row[3] = certDN.Replace(", ", "\r\n");
+                    row[(int)Utils.DataTableColumn.Subject] = certDN.Replace(", ", "\r\n");
                     // Both dates are shown in UTC with the current culture's format, labelled GMT.
-                    row[4] = certStore.GetCertificate(i).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + certStore.GetCertificate(i).NotAfter.ToUniversalTime().ToString() + " (GMT)";
-                    row[5] = certStore.GetCertificate(i).Issuer;
+                    row[(int)Utils.DataTableColumn.ValidFromTo] = certStore.GetCertificate(i).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + certStore.GetCertificate(i).NotAfter.ToUniversalTime().ToString() + " (GMT)";
+                    row[(int)Utils.DataTableColumn.Issuer] = certStore.GetCertificate(i).Issuer;
                     dt.Rows.Add(row);
                     row = null;
                     
@@ -342,8 +339,8 @@ namespace DralaDor
                 // entries are cleared first.
                 cmboCertSelect.Items.Clear();
                 cmboCertSelect.DataSource = dt;
-                cmboCertSelect.DisplayMember = dt.Columns[1].ColumnName;
-                cmboCertSelect.ValueMember = dt.Columns[0].ColumnName;
+                cmboCertSelect.DisplayMember = dt.Columns[(int)Utils.DataTableColumn.DisplayName].ColumnName;
+                cmboCertSelect.ValueMember = dt.Columns[(int)Utils.DataTableColumn.Id].ColumnName;
                 cmboCertSelect.SelectedIndex = 0;
             }
             return result;

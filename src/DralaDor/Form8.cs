@@ -187,9 +187,9 @@ namespace DralaDor
             // The combo is bound to dt, so the selected index is also the row index. Columns 2, 3
             // and 4 hold the serial number, the split subject and the period text written by
             // LoadCertsFromStore.
-            txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[2].ToString();
-            txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[3].ToString();
-            txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[4].ToString();
+            txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.SerialNumber].ToString();
+            txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.Subject].ToString();
+            txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.ValidFromTo].ToString();
         }
 
 
@@ -833,12 +833,12 @@ namespace DralaDor
             // Placeholder row at index 0 with value -1. The handlers test for a negative value and
             // subtract 1 from the combo index because of it.
             dtRow = dt.NewRow();
-            dtRow[0] = -1;
-            dtRow[1] = "";
-            dtRow[2] = "";
-            dtRow[3] = "";
-            dtRow[4] = "";
-            dtRow[5] = "";
+            dtRow[(int)Utils.DataTableColumn.Id] = -1;
+            dtRow[(int)Utils.DataTableColumn.DisplayName] = "";
+            dtRow[(int)Utils.DataTableColumn.SerialNumber] = "";
+            dtRow[(int)Utils.DataTableColumn.Subject] = "";
+            dtRow[(int)Utils.DataTableColumn.ValidFromTo] = "";
+            dtRow[(int)Utils.DataTableColumn.Issuer] = "";
             dt.Rows.Add(dtRow);
 
             for (int i = 0; i < certStoreHelper.CertsCount; i++)
@@ -847,19 +847,17 @@ namespace DralaDor
 
                 dtRow = dt.NewRow();
 
-                // Column 0 is the store index, which is the combo value. Column 1 is the CN shown
-                // as the display text.
-                dtRow[0] = i;
+                dtRow[(int)Utils.DataTableColumn.Id] = i;
                 // Takes the text between "CN=" and the next comma in the subject.
-                dtRow[1] = Utils.GetValueFromString("CN=", ref subject, ",");
+                dtRow[(int)Utils.DataTableColumn.DisplayName] = Utils.GetValueFromString("CN=", ref subject, ",");
 
-                dtRow[2] = certStoreHelper.GetCertificate(i).SerialNumber;
-                dtRow[3] = subject.Replace(", ", ", \r\n");
+                dtRow[(int)Utils.DataTableColumn.SerialNumber] = certStoreHelper.GetCertificate(i).SerialNumber;
+                dtRow[(int)Utils.DataTableColumn.Subject] = subject.Replace(", ", ", \r\n");
 
-                dtRow[4] = certStoreHelper.GetCertificate(i).NotBefore.ToUniversalTime().ToString() +
+                dtRow[(int)Utils.DataTableColumn.ValidFromTo] = certStoreHelper.GetCertificate(i).NotBefore.ToUniversalTime().ToString() +
                     " (GMT) / " + certStoreHelper.GetCertificate(i).NotAfter.ToUniversalTime().ToString() + " (GMT)";
 
-                dtRow[5] = certStoreHelper.GetCertificate(i).Issuer;
+                dtRow[(int)Utils.DataTableColumn.Issuer] = certStoreHelper.GetCertificate(i).Issuer;
 
                 dt.Rows.Add(dtRow);
                 dtRow = null;
@@ -872,8 +870,8 @@ namespace DralaDor
             cmboCertSelect.DataSource = null;
             cmboCertSelect.Items.Clear();
             cmboCertSelect.DataSource = dt;
-            cmboCertSelect.DisplayMember = dt.Columns[1].ColumnName;
-            cmboCertSelect.ValueMember = dt.Columns[0].ColumnName;
+            cmboCertSelect.DisplayMember = dt.Columns[(int)Utils.DataTableColumn.DisplayName].ColumnName;
+            cmboCertSelect.ValueMember = dt.Columns[(int)Utils.DataTableColumn.Id].ColumnName;
             // Raises SelectedIndexChanged for the placeholder row, which returns early because its
             // fields are empty.
             cmboCertSelect.SelectedIndex = 0;

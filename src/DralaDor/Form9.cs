@@ -149,9 +149,9 @@ namespace DralaDor
                 return;
 
             // preview selected certificate info:
-            txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[2].ToString();
-            txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[3].ToString();
-            txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[4].ToString();
+            txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.SerialNumber].ToString();
+            txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.Subject].ToString();
+            txtCertValidPeriod.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.ValidFromTo].ToString();
         } // cmboCertSelect_SelectedIndexChanged
 
         /// <summary>
@@ -543,12 +543,12 @@ namespace DralaDor
 
                     // Placeholder row: value -1 marks no certificate. It shifts certificate i to
                     // row i + 1, which is why callers pass SelectedIndex - 1 to the store.
-                    dr[0] = -1;
-                    dr[1] = "";
-                    dr[2] = "";
-                    dr[3] = "";
-                    dr[4] = "";
-                    dr[5] = "";
+                    dr[(int)Utils.DataTableColumn.Id] = -1;
+                    dr[(int)Utils.DataTableColumn.DisplayName] = "";
+                    dr[(int)Utils.DataTableColumn.SerialNumber] = "";
+                    dr[(int)Utils.DataTableColumn.Subject] = "";
+                    dr[(int)Utils.DataTableColumn.ValidFromTo] = "";
+                    dr[(int)Utils.DataTableColumn.Issuer] = "";
 
                     dt.Rows.Add(dr);
 
@@ -557,16 +557,16 @@ namespace DralaDor
                         subjString = cs.GetCertificate(i).Subject;
                         dr = dt.NewRow();
 
-                        dr[0] = i;
-                        dr[1] = Utils.GetValueFromString("CN=", ref subjString, ",");
-                        dr[2] = cs.GetCertificate(i).SerialNumber;
+                        dr[(int)Utils.DataTableColumn.Id] = i;
+                        dr[(int)Utils.DataTableColumn.DisplayName] = Utils.GetValueFromString("CN=", ref subjString, ",");
+                        dr[(int)Utils.DataTableColumn.SerialNumber] = cs.GetCertificate(i).SerialNumber;
                         // Example: "CN=A, O=B, C=BG" becomes three lines, "CN=A", "O=B" and
                         // "C=BG".
-                        dr[3] = subjString.Replace(", ", "\r\n"); ;
+                        dr[(int)Utils.DataTableColumn.Subject] = subjString.Replace(", ", "\r\n"); ;
                         // Both ends are converted to UTC and formatted with the current culture as
                         // "<from> (GMT) / <to> (GMT)".
-                        dr[4] = cs.GetCertificate(i).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + cs.GetCertificate(i).NotAfter.ToUniversalTime().ToString() + " (GMT)";
-                        dr[5] = cs.GetCertificate(i).Issuer;
+                        dr[(int)Utils.DataTableColumn.ValidFromTo] = cs.GetCertificate(i).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + cs.GetCertificate(i).NotAfter.ToUniversalTime().ToString() + " (GMT)";
+                        dr[(int)Utils.DataTableColumn.Issuer] = cs.GetCertificate(i).Issuer;
 
                         dt.Rows.Add(dr);
                         dr = null;
@@ -581,8 +581,8 @@ namespace DralaDor
                     cmboCertSelect.DataSource = dt;
                     // Shows the CN column. SelectedValue returns column 0, which btnSign_Click
                     // compares with -1.
-                    cmboCertSelect.DisplayMember = dt.Columns[1].ColumnName;
-                    cmboCertSelect.ValueMember = dt.Columns[0].ColumnName;
+                    cmboCertSelect.DisplayMember = dt.Columns[(int)Utils.DataTableColumn.DisplayName].ColumnName;
+                    cmboCertSelect.ValueMember = dt.Columns[(int)Utils.DataTableColumn.Id].ColumnName;
                     cmboCertSelect.SelectedIndex = 0;
                 }
             }
