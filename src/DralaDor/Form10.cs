@@ -396,7 +396,7 @@ namespace DralaDor
         private void Form10_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
             {
             // Затваряне на прозореца с Esc
-            if(e.KeyChar == 27) Close();
+            if(e.KeyChar == (char)Keys.Escape) Close();
             }
 
         private void btnCancel_Click(object sender, System.EventArgs e)

@@ -81,8 +81,8 @@ namespace DralaDor
 
     private void Form11_KeyPress(object sender, KeyPressEventArgs e)
     {
-      // 27 is Esc. KeyPreview is set, so the form sees the key before its child controls do.
-      if (27 != (int) e.KeyChar)
+      // KeyPreview is set, so the form sees Esc before its child controls do.
+      if (e.KeyChar != (char)Keys.Escape)
         return;
       this.Close();
     }

@@ -62,7 +62,7 @@ namespace DralaDor
 
 		private void Form12_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if(e.KeyChar==27) //27 is ESC
+			if(e.KeyChar==(char)Keys.Escape)
 				this.Close();
 		}
 				

@@ -284,9 +284,8 @@ namespace DralaDor {
 		}
 
 		private void Form2_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e) {
-			// 27 is Escape. KeyPreview is set so the form gets the key before any child control
-			// does.
-			if (e.KeyChar == 27) Close();
+			// KeyPreview is set so the form gets Escape before any child control does.
+			if (e.KeyChar == (char)Keys.Escape) Close();
 		}
 
 		/// <summary>

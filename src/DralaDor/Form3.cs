@@ -500,7 +500,7 @@ namespace DralaDor
 
 		private void Form3_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if (e.KeyChar == 27)
+			if (e.KeyChar == (char)Keys.Escape)
 				Close();
 		}
 

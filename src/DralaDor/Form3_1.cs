@@ -60,9 +60,9 @@ namespace DralaDor
 
         private void Form3_1_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // 27 is the Escape key. This works because KeyPreview is on, which lets the form see
-            // the key before the focused control does.
-            if (e.KeyChar == (char)27) this.Close();
+            // This works because KeyPreview is on, which lets the form see the key before the
+            // focused control does.
+            if (e.KeyChar == (char)Keys.Escape) this.Close();
         }
 
         private void btnCancel_Click(object sender, EventArgs e)

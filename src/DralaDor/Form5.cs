@@ -227,7 +227,7 @@ namespace DralaDor
 
         private void Form5_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            if (e.KeyChar == 27) Close();
+            if (e.KeyChar == (char)Keys.Escape) Close();
         }
 
 

@@ -107,8 +107,8 @@ private void Form6_Load(object sender, System.EventArgs e) {
 
 		private void Form6_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			// 27 is Esc. KeyPreview lets the form see it before the focused control does.
-			if (e.KeyChar == (char)27) {
+			// KeyPreview lets the form see Esc before the focused control does.
+			if (e.KeyChar == (char)Keys.Escape) {
 				this.Close();
 			}
 		}

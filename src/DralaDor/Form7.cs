@@ -56,8 +56,8 @@ private void Form7_Load(object sender, System.EventArgs e) {
 
 		private void Form7_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			// 27 is Esc. KeyPreview delivers it to the form first.
-			if (e.KeyChar == (char)27) {
+			// KeyPreview delivers Esc to the form first.
+			if (e.KeyChar == (char)Keys.Escape) {
 				this.Close();
 			}
 		}

@@ -166,7 +166,7 @@ namespace DralaDor
         private void Form8_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
             // се затваря при натиснат клавиш ESC
-            if (e.KeyChar == (char)27) Close();
+            if (e.KeyChar == (char)Keys.Escape) Close();
         }
 
         /// <summary>

@@ -121,8 +121,8 @@ namespace DralaDor
         /// <param name="e">Events arguments.</param>
         private void Form9_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // 27 is Escape; KeyPreview lets the form see it before the focused control.
-            if (e.KeyChar == 27)
+            // KeyPreview lets the form see Escape before the focused control.
+            if (e.KeyChar == (char)Keys.Escape)
                 Close();
         } // Form9_KeyPress
 

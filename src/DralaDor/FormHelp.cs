@@ -38,8 +38,8 @@ namespace DralaDor
         /// <param name="e">Events arguments.</param>
         private void FormHelp_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // 27 is Escape; KeyPreview routes it to the form first.
-            if (e.KeyChar == 27)
+            // KeyPreview routes Escape to the form first.
+            if (e.KeyChar == (char)Keys.Escape)
                 Close();
         } // FormHelp_KeyPress
 

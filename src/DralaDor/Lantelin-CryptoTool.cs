@@ -472,8 +472,8 @@ namespace DralaDor
     }
     private void Form1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
     {
-      // Character 27 is Escape; KeyPreview lets the form see it before child controls.
-      if (e.KeyChar == 27) Close();
+      // KeyPreview lets the form see Escape before child controls.
+      if (e.KeyChar == (char)Keys.Escape) Close();
     }
     private void mnuTsaReq_Click(object sender, System.EventArgs e)
     {

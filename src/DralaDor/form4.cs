@@ -232,7 +232,7 @@ namespace DralaDor
 		private void Form4_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
 			// бутон Escape
-			if (e.KeyChar == (char)27) Close();
+			if (e.KeyChar == (char)Keys.Escape) Close();
 		}
 		#endregion
 		#region -------- Button_Click ----------
