@@ -277,7 +277,7 @@ namespace DralaDor
               break;
           }
         }
-        else if (outFileLength < 1L)
+        else if (outFileLength < 1)
         {
           switch (Vars.Sys.LangIndex)
           {
@@ -357,16 +357,16 @@ namespace DralaDor
 
     private bool LoadCertsFromStore()
     {
-      bool flag = true;
+      bool result = true;
       CryptoUtils.CertUtils.CertStoreHelper certStoreHelper = new CryptoUtils.CertUtils.CertStoreHelper();
       if (!certStoreHelper.ReadCertStore(CryptoUtils.CertUtils.CertFilter.AllCertificates, this.certStoreSel))
       {
-        flag = false;
+        result = false;
       }
       else if (certStoreHelper.CertsCount == 0)
       {
         // An empty store counts as failure, and callers close the form on false.
-        flag = false;
+        result = false;
         switch (Vars.Sys.LangIndex)
         {
           case 0:
@@ -380,33 +380,33 @@ namespace DralaDor
       else
       {
         Utils.GetCertTable(ref this.dt);
-        string source = null;
+        string certSubject = null;
         // Placeholder row at index 0 with value -1. It shifts every certificate row down by one,
         // which is why store lookups use SelectedIndex - 1.
-        System.Data.DataRow row2 = this.dt.NewRow();
-        row2[(int)Utils.DataTableColumn.Id] = -1;
-        row2[(int)Utils.DataTableColumn.DisplayName] = "";
-        row2[(int)Utils.DataTableColumn.SerialNumber] = "";
-        row2[(int)Utils.DataTableColumn.Subject] = "";
-        row2[(int)Utils.DataTableColumn.ValidFromTo] = "";
-        row2[(int)Utils.DataTableColumn.Issuer] = "";
-        this.dt.Rows.Add(row2);
+        System.Data.DataRow row = this.dt.NewRow();
+        row[(int)Utils.DataTableColumn.Id] = -1;
+        row[(int)Utils.DataTableColumn.DisplayName] = "";
+        row[(int)Utils.DataTableColumn.SerialNumber] = "";
+        row[(int)Utils.DataTableColumn.Subject] = "";
+        row[(int)Utils.DataTableColumn.ValidFromTo] = "";
+        row[(int)Utils.DataTableColumn.Issuer] = "";
+        this.dt.Rows.Add(row);
         for (int index = 0; index < certStoreHelper.CertsCount; ++index)
         {
-          source = certStoreHelper.GetCertificate(index).Subject;
-          row2 = this.dt.NewRow();
-          row2[(int)Utils.DataTableColumn.Id] = index;
-          row2[(int)Utils.DataTableColumn.DisplayName] = Utils.GetValueFromString("CN=", ref source, ",");
-          row2[(int)Utils.DataTableColumn.SerialNumber] = certStoreHelper.GetCertificate(index).SerialNumber;
+          certSubject = certStoreHelper.GetCertificate(index).Subject;
+          row = this.dt.NewRow();
+          row[(int)Utils.DataTableColumn.Id] = index;
+          row[(int)Utils.DataTableColumn.DisplayName] = Utils.GetValueFromString("CN=", ref certSubject, ",");
+          row[(int)Utils.DataTableColumn.SerialNumber] = certStoreHelper.GetCertificate(index).SerialNumber;
           // The subject is split into one RDN per line. For example, "CN=A, O=B" becomes
           // "CN=A\r\nO=B".
-          row2[(int)Utils.DataTableColumn.Subject] = source.Replace(", ", "\r\n");
+          row[(int)Utils.DataTableColumn.Subject] = certSubject.Replace(", ", "\r\n");
           // Both dates are converted to UTC so the "(GMT)" suffix holds whatever the local time
           // zone is.
-          row2[(int)Utils.DataTableColumn.ValidFromTo] = certStoreHelper.GetCertificate(index).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + certStoreHelper.GetCertificate(index).NotAfter.ToUniversalTime().ToString() + " (GMT)";
-          row2[(int)Utils.DataTableColumn.Issuer] = certStoreHelper.GetCertificate(index).Issuer;
-          this.dt.Rows.Add(row2);
-          row2 = null;
+          row[(int)Utils.DataTableColumn.ValidFromTo] = certStoreHelper.GetCertificate(index).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + certStoreHelper.GetCertificate(index).NotAfter.ToUniversalTime().ToString() + " (GMT)";
+          row[(int)Utils.DataTableColumn.Issuer] = certStoreHelper.GetCertificate(index).Issuer;
+          this.dt.Rows.Add(row);
+          row = null;
         }
         certStoreHelper.Dispose();
         certStoreHelper = null;
@@ -415,7 +415,7 @@ namespace DralaDor
         this.cmboCertSelect.ValueMember = this.dt.Columns[(int)Utils.DataTableColumn.Id].ColumnName;
         this.cmboCertSelect.SelectedIndex = 0;
       }
-      return flag;
+      return result;
     }
 
     private void FormLangSet()
