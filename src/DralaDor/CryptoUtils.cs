@@ -21,9 +21,9 @@ namespace DralaDor
             /// </summary>
             public static void HashSHA1(ref byte[] binaryBuffer, ref byte[] resultSHA1)
             {
-                using (SHA1CryptoServiceProvider SHA1CryptoServiceProvider = new SHA1CryptoServiceProvider())
+                using (SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider())
                 {
-                    resultSHA1 = SHA1CryptoServiceProvider.ComputeHash(binaryBuffer);
+                    resultSHA1 = sha1.ComputeHash(binaryBuffer);
                 }
             }
 
@@ -359,15 +359,13 @@ namespace DralaDor
                     userCaStore.Open(OpenFlags.ReadOnly);
                     foreach (X509Certificate2 x509 in userCaStore.Certificates)
                     {
+                        if (i == certPositionInStore)
                         {
-                            if (i == certPositionInStore)
-                            {
-                                x509CertRawData = x509.GetRawCertData();
+                            x509CertRawData = x509.GetRawCertData();
 
-                                break;
-                            }
-                            i++;
+                            break;
                         }
+                        i++;
                     }
                 }
                 catch (Exception ex)
@@ -416,14 +414,12 @@ namespace DralaDor
                     userCaStore.Open(OpenFlags.ReadOnly);
                     foreach (X509Certificate2 x509 in userCaStore.Certificates)
                     {
+                        if (i == certPositionInStore)
                         {
-                            if (i == certPositionInStore)
-                            {
-                                signerCertificate = x509;
-                                break;
-                            }
-                            i++;
+                            signerCertificate = x509;
+                            break;
                         }
+                        i++;
                     }
                 }
                 catch (Exception ex)

@@ -562,7 +562,7 @@ namespace DralaDor
                         dr[(int)Utils.DataTableColumn.SerialNumber] = cs.GetCertificate(i).SerialNumber;
                         // Example: "CN=A, O=B, C=BG" becomes three lines, "CN=A", "O=B" and
                         // "C=BG".
-                        dr[(int)Utils.DataTableColumn.Subject] = subjString.Replace(", ", "\r\n"); ;
+                        dr[(int)Utils.DataTableColumn.Subject] = subjString.Replace(", ", "\r\n");
                         // Both ends are converted to UTC and formatted with the current culture as
                         // "<from> (GMT) / <to> (GMT)".
                         dr[(int)Utils.DataTableColumn.ValidFromTo] = cs.GetCertificate(i).NotBefore.ToUniversalTime().ToString() + " (GMT) / " + cs.GetCertificate(i).NotAfter.ToUniversalTime().ToString() + " (GMT)";

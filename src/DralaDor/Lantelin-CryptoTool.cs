@@ -61,9 +61,9 @@ namespace DralaDor
           {
             outrdr.BaseStream.Position = 0;
             long flLen = outrdr.BaseStream.Length;
-            // ReadBytes takes an int, so the length goes through a string to Int32; a file of 2
-            // GiB or more makes the conversion throw, and the catch reports it as a read error.
-            FileData = outrdr.ReadBytes(System.Convert.ToInt32(flLen.ToString()));
+            // ReadBytes takes an int; a file of 2 GiB or more makes the conversion throw, and the
+            // catch reports it as a read error.
+            FileData = outrdr.ReadBytes(System.Convert.ToInt32(flLen));
           } //using
         } //using
       } //try
@@ -125,10 +125,7 @@ namespace DralaDor
     public static bool FileWrite(string FilePath, string stringBuffer)
     {
       bool result = true;
-      // This array is replaced on the next line; GetBytes returns a new array sized to the UTF-8
-      // length, which can exceed the character count.
-      byte[] binaryBuffer = new byte[stringBuffer.Length];
-      binaryBuffer = System.Text.Encoding.UTF8.GetBytes(stringBuffer);
+      byte[] binaryBuffer = System.Text.Encoding.UTF8.GetBytes(stringBuffer);
       // Setting the parameter to null only clears the local copy; the caller's string reference is
       // unchanged.
       stringBuffer = null;

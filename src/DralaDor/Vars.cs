@@ -32,7 +32,7 @@ namespace DralaDor
             /// Index selecting the text set; 0 is the value written to a new configuration file,
             /// and the paired _BG and _ENG constants are the two choices.
             /// </summary>
-            private static int languageIndex = (int)0;
+            private static int languageIndex = 0;
             private static string confFileName = "CryptoTool.ini";
             /// <summary>
             /// Default timestamp server; the setter replaces it for the whole process once the
