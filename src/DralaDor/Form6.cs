@@ -48,49 +48,170 @@ namespace DralaDor
 		/// Clean up any resources being used.
 		/// </summary>
 		protected override void Dispose( bool disposing ) {
-			if( disposing )		{			if (components != null)				{					components.Dispose();				}			}			base.Dispose(disposing);
+			if( disposing ) {
+				if (components != null) {
+					components.Dispose();
+				}
+			}
+			base.Dispose(disposing);
 		}
 
 		#region Windows Form Designer generated code
-		private void InitializeComponent() {			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form6));			this.grpTsaRequest = new System.Windows.Forms.GroupBox();			this.lnkTsHelp = new System.Windows.Forms.LinkLabel();			this.lblTsaResp = new System.Windows.Forms.Label();			this.lblTsaReqFile = new System.Windows.Forms.Label();			this.lblFile = new System.Windows.Forms.Label();			this.txtTsaResp = new System.Windows.Forms.Label();			this.txtTsaReqFile = new System.Windows.Forms.Label();			this.txtFile = new System.Windows.Forms.Label();			this.btnCancel = new System.Windows.Forms.Button();			this.btnGenerate = new System.Windows.Forms.Button();			this.btnGetFile = new System.Windows.Forms.Button();			this.grpTsaRequest.SuspendLayout();			this.SuspendLayout();			//
+		private void InitializeComponent() {
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form6));
+			this.grpTsaRequest = new System.Windows.Forms.GroupBox();
+			this.lnkTsHelp = new System.Windows.Forms.LinkLabel();
+			this.lblTsaResp = new System.Windows.Forms.Label();
+			this.lblTsaReqFile = new System.Windows.Forms.Label();
+			this.lblFile = new System.Windows.Forms.Label();
+			this.txtTsaResp = new System.Windows.Forms.Label();
+			this.txtTsaReqFile = new System.Windows.Forms.Label();
+			this.txtFile = new System.Windows.Forms.Label();
+			this.btnCancel = new System.Windows.Forms.Button();
+			this.btnGenerate = new System.Windows.Forms.Button();
+			this.btnGetFile = new System.Windows.Forms.Button();
+			this.grpTsaRequest.SuspendLayout();
+			this.SuspendLayout();
+			//
 			// grpTsaRequest
 			//
-			this.grpTsaRequest.Controls.Add(this.lnkTsHelp);			this.grpTsaRequest.Controls.Add(this.lblTsaResp);			this.grpTsaRequest.Controls.Add(this.lblTsaReqFile);			this.grpTsaRequest.Controls.Add(this.lblFile);			this.grpTsaRequest.Controls.Add(this.txtTsaResp);			this.grpTsaRequest.Controls.Add(this.txtTsaReqFile);			this.grpTsaRequest.Controls.Add(this.txtFile);			this.grpTsaRequest.Location = new System.Drawing.Point(8, 0);			this.grpTsaRequest.Name = "grpTsaRequest";			this.grpTsaRequest.Size = new System.Drawing.Size(608, 160);			this.grpTsaRequest.TabIndex = 0;			this.grpTsaRequest.TabStop = false;			//
+			this.grpTsaRequest.Controls.Add(this.lnkTsHelp);
+			this.grpTsaRequest.Controls.Add(this.lblTsaResp);
+			this.grpTsaRequest.Controls.Add(this.lblTsaReqFile);
+			this.grpTsaRequest.Controls.Add(this.lblFile);
+			this.grpTsaRequest.Controls.Add(this.txtTsaResp);
+			this.grpTsaRequest.Controls.Add(this.txtTsaReqFile);
+			this.grpTsaRequest.Controls.Add(this.txtFile);
+			this.grpTsaRequest.Location = new System.Drawing.Point(8, 0);
+			this.grpTsaRequest.Name = "grpTsaRequest";
+			this.grpTsaRequest.Size = new System.Drawing.Size(608, 160);
+			this.grpTsaRequest.TabIndex = 0;
+			this.grpTsaRequest.TabStop = false;
+			//
 			// lnkTsHelp
 			//
-			this.lnkTsHelp.AutoSize = true;			this.lnkTsHelp.Location = new System.Drawing.Point(8, 139);			this.lnkTsHelp.Name = "lnkTsHelp";			this.lnkTsHelp.Size = new System.Drawing.Size(144, 13);			this.lnkTsHelp.TabIndex = 14;			this.lnkTsHelp.TabStop = true;			this.lnkTsHelp.Text = "Информация за TimeStamp";			this.lnkTsHelp.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkTsHelp_LinkClicked);			//
+			this.lnkTsHelp.AutoSize = true;
+			this.lnkTsHelp.Location = new System.Drawing.Point(8, 139);
+			this.lnkTsHelp.Name = "lnkTsHelp";
+			this.lnkTsHelp.Size = new System.Drawing.Size(144, 13);
+			this.lnkTsHelp.TabIndex = 14;
+			this.lnkTsHelp.TabStop = true;
+			this.lnkTsHelp.Text = "Информация за TimeStamp";
+			this.lnkTsHelp.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkTsHelp_LinkClicked);
+			//
 			// lblTsaResp
 			//
-			this.lblTsaResp.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;			this.lblTsaResp.Location = new System.Drawing.Point(8, 112);			this.lblTsaResp.Name = "lblTsaResp";			this.lblTsaResp.Size = new System.Drawing.Size(168, 16);			this.lblTsaResp.TabIndex = 3;			this.lblTsaResp.Text = "Име на TimeStamp отговора:";			//
+			this.lblTsaResp.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.lblTsaResp.Location = new System.Drawing.Point(8, 112);
+			this.lblTsaResp.Name = "lblTsaResp";
+			this.lblTsaResp.Size = new System.Drawing.Size(168, 16);
+			this.lblTsaResp.TabIndex = 3;
+			this.lblTsaResp.Text = "Име на TimeStamp отговора:";
+			//
 			// lblTsaReqFile
 			//
-			this.lblTsaReqFile.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;			this.lblTsaReqFile.Location = new System.Drawing.Point(8, 64);			this.lblTsaReqFile.Name = "lblTsaReqFile";			this.lblTsaReqFile.Size = new System.Drawing.Size(168, 16);			this.lblTsaReqFile.TabIndex = 2;			this.lblTsaReqFile.Text = "Име на TimeStamp заявката:";			//
+			this.lblTsaReqFile.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.lblTsaReqFile.Location = new System.Drawing.Point(8, 64);
+			this.lblTsaReqFile.Name = "lblTsaReqFile";
+			this.lblTsaReqFile.Size = new System.Drawing.Size(168, 16);
+			this.lblTsaReqFile.TabIndex = 2;
+			this.lblTsaReqFile.Text = "Име на TimeStamp заявката:";
+			//
 			// lblFile
 			//
-			this.lblFile.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;			this.lblFile.Location = new System.Drawing.Point(8, 16);			this.lblFile.Name = "lblFile";			this.lblFile.Size = new System.Drawing.Size(168, 16);			this.lblFile.TabIndex = 1;			this.lblFile.Text = "Избран файл:";			//
+			this.lblFile.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.lblFile.Location = new System.Drawing.Point(8, 16);
+			this.lblFile.Name = "lblFile";
+			this.lblFile.Size = new System.Drawing.Size(168, 16);
+			this.lblFile.TabIndex = 1;
+			this.lblFile.Text = "Избран файл:";
+			//
 			// txtTsaResp
 			//
-			this.txtTsaResp.BackColor = System.Drawing.SystemColors.Control;			this.txtTsaResp.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;			this.txtTsaResp.ImageAlign = System.Drawing.ContentAlignment.TopLeft;			this.txtTsaResp.Location = new System.Drawing.Point(176, 112);			this.txtTsaResp.Name = "txtTsaResp";			this.txtTsaResp.Size = new System.Drawing.Size(424, 40);			this.txtTsaResp.TabIndex = 13;			//
+			this.txtTsaResp.BackColor = System.Drawing.SystemColors.Control;
+			this.txtTsaResp.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+			this.txtTsaResp.ImageAlign = System.Drawing.ContentAlignment.TopLeft;
+			this.txtTsaResp.Location = new System.Drawing.Point(176, 112);
+			this.txtTsaResp.Name = "txtTsaResp";
+			this.txtTsaResp.Size = new System.Drawing.Size(424, 40);
+			this.txtTsaResp.TabIndex = 13;
+			//
 			// txtTsaReqFile
 			//
-			this.txtTsaReqFile.BackColor = System.Drawing.SystemColors.Control;			this.txtTsaReqFile.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;			this.txtTsaReqFile.ImageAlign = System.Drawing.ContentAlignment.TopLeft;			this.txtTsaReqFile.Location = new System.Drawing.Point(176, 64);			this.txtTsaReqFile.Name = "txtTsaReqFile";			this.txtTsaReqFile.Size = new System.Drawing.Size(424, 40);			this.txtTsaReqFile.TabIndex = 12;			//
+			this.txtTsaReqFile.BackColor = System.Drawing.SystemColors.Control;
+			this.txtTsaReqFile.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+			this.txtTsaReqFile.ImageAlign = System.Drawing.ContentAlignment.TopLeft;
+			this.txtTsaReqFile.Location = new System.Drawing.Point(176, 64);
+			this.txtTsaReqFile.Name = "txtTsaReqFile";
+			this.txtTsaReqFile.Size = new System.Drawing.Size(424, 40);
+			this.txtTsaReqFile.TabIndex = 12;
+			//
 			// txtFile
 			//
-			this.txtFile.BackColor = System.Drawing.SystemColors.Control;			this.txtFile.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;			this.txtFile.ImageAlign = System.Drawing.ContentAlignment.TopLeft;			this.txtFile.Location = new System.Drawing.Point(176, 16);			this.txtFile.Name = "txtFile";			this.txtFile.Size = new System.Drawing.Size(424, 40);			this.txtFile.TabIndex = 11;			//
+			this.txtFile.BackColor = System.Drawing.SystemColors.Control;
+			this.txtFile.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+			this.txtFile.ImageAlign = System.Drawing.ContentAlignment.TopLeft;
+			this.txtFile.Location = new System.Drawing.Point(176, 16);
+			this.txtFile.Name = "txtFile";
+			this.txtFile.Size = new System.Drawing.Size(424, 40);
+			this.txtFile.TabIndex = 11;
+			//
 			// btnCancel
 			//
 			this.btnCancel.CausesValidation = false;
-			this.btnCancel.FlatStyle = FlatStyle.Flat;			this.btnCancel.Location = new System.Drawing.Point(504, 168);			this.btnCancel.Name = "btnCancel";			this.btnCancel.Size = new System.Drawing.Size(112, 23);			this.btnCancel.TabIndex = 3;			this.btnCancel.Text = "Затвори";			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);			// 			// btnGenerate 			//
+			this.btnCancel.FlatStyle = FlatStyle.Flat;
+			this.btnCancel.Location = new System.Drawing.Point(504, 168);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.Size = new System.Drawing.Size(112, 23);
+			this.btnCancel.TabIndex = 3;
+			this.btnCancel.Text = "Затвори";
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
+			//
+			// btnGenerate
+			//
 			this.btnGenerate.CausesValidation = false;
-			this.btnGenerate.FlatStyle = FlatStyle.Flat;			this.btnGenerate.Location = new System.Drawing.Point(128, 168);			this.btnGenerate.Name = "btnGenerate";			this.btnGenerate.Size = new System.Drawing.Size(112, 23);			this.btnGenerate.TabIndex = 4;			this.btnGenerate.Text = "Timestamp";			this.btnGenerate.Click += new System.EventHandler(this.btnGenerate_Click);			// 			// btnGetFile 			//
+			this.btnGenerate.FlatStyle = FlatStyle.Flat;
+			this.btnGenerate.Location = new System.Drawing.Point(128, 168);
+			this.btnGenerate.Name = "btnGenerate";
+			this.btnGenerate.Size = new System.Drawing.Size(112, 23);
+			this.btnGenerate.TabIndex = 4;
+			this.btnGenerate.Text = "Timestamp";
+			this.btnGenerate.Click += new System.EventHandler(this.btnGenerate_Click);
+			//
+			// btnGetFile
+			//
 			this.btnGetFile.CausesValidation = false;
-			this.btnGetFile.FlatStyle = FlatStyle.Flat;			this.btnGetFile.Location = new System.Drawing.Point(8, 168);			this.btnGetFile.Name = "btnGetFile";			this.btnGetFile.Size = new System.Drawing.Size(112, 23);			this.btnGetFile.TabIndex = 5;			this.btnGetFile.Text = "Зареди файл";			this.btnGetFile.Click += new System.EventHandler(this.btnGetFile_Click);			//
+			this.btnGetFile.FlatStyle = FlatStyle.Flat;
+			this.btnGetFile.Location = new System.Drawing.Point(8, 168);
+			this.btnGetFile.Name = "btnGetFile";
+			this.btnGetFile.Size = new System.Drawing.Size(112, 23);
+			this.btnGetFile.TabIndex = 5;
+			this.btnGetFile.Text = "Зареди файл";
+			this.btnGetFile.Click += new System.EventHandler(this.btnGetFile_Click);
+			//
 			// Form6
 			//
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-			this.CausesValidation = false;			this.ClientSize = new System.Drawing.Size(624, 199);			this.Controls.Add(this.btnGetFile);			this.Controls.Add(this.btnGenerate);			this.Controls.Add(this.btnCancel);			this.Controls.Add(this.grpTsaRequest);			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));			this.KeyPreview = true;			this.MaximizeBox = false;			this.Name = "Form6";			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;			this.Load += new System.EventHandler(this.Form6_Load);			this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Form6_KeyPress);			this.grpTsaRequest.ResumeLayout(false);			this.grpTsaRequest.PerformLayout();			this.ResumeLayout(false);		}
+			this.CausesValidation = false;
+			this.ClientSize = new System.Drawing.Size(624, 199);
+			this.Controls.Add(this.btnGetFile);
+			this.Controls.Add(this.btnGenerate);
+			this.Controls.Add(this.btnCancel);
+			this.Controls.Add(this.grpTsaRequest);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+			this.KeyPreview = true;
+			this.MaximizeBox = false;
+			this.Name = "Form6";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			this.Load += new System.EventHandler(this.Form6_Load);
+			this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Form6_KeyPress);
+			this.grpTsaRequest.ResumeLayout(false);
+			this.grpTsaRequest.PerformLayout();
+			this.ResumeLayout(false);
+		}
 		#endregion
-private void Form6_Load(object sender, System.EventArgs e) {
+		private void Form6_Load(object sender, System.EventArgs e) {
 			this.Text = "Dorrinix - Tool";
 			// The reset has to run before the autostart below, because it clears the file box that
 			// the generate handler then fills.
