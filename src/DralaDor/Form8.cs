@@ -184,8 +184,8 @@ namespace DralaDor
             txtCertValid.Text = "";
             txtCheckChain.Text = "";
 
-            // The combo is bound to dt, so the selected index is also the row index. Columns 2, 3
-            // and 4 hold the serial number, the split subject and the period text written by
+            // The combo is bound to dt, so the selected index is also the row index. The columns
+            // hold the serial number, the split subject and the period text written by
             // LoadCertsFromStore.
             txtCertSerialNumber.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.SerialNumber].ToString();
             txtCertDN.Text = dt.Rows[cmboCertSelect.SelectedIndex].ItemArray[(int)Utils.DataTableColumn.Subject].ToString();
