@@ -118,7 +118,7 @@ namespace DralaDor
 			this.ResumeLayout(false);
 		}
 		#endregion
-private void Form7_Load(object sender, System.EventArgs e) {
+		private void Form7_Load(object sender, System.EventArgs e) {
 			this.Text = "Dorrinix - Tool";
 			// Appends to the designer text, so it must run only once per form instance.
 			lblVersion.Text += Vars.Sys.ProgVersion;
