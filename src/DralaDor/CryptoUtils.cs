@@ -39,10 +39,12 @@ namespace DralaDor
                     {
                         // подпис, период на валидност и предназначение timeStamping
                         Token.Validate(TsaCert);
-                        X509Chain Chain = new X509Chain();
-                        Chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
-                        Chain.ChainPolicy.VerificationTime = Token.TimeStampInfo.GenTime;
-                        return Chain.Build(new X509Certificate2(TsaCert.GetEncoded()));
+                        using (X509Chain Chain = new X509Chain())
+                        {
+                            Chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                            Chain.ChainPolicy.VerificationTime = Token.TimeStampInfo.GenTime;
+                            return Chain.Build(new X509Certificate2(TsaCert.GetEncoded()));
+                        }
                     }
                 }
                 catch { }
@@ -1035,10 +1037,11 @@ namespace DralaDor
                     Decryptor.Decode(EncryptedContent);
                     // Decrypt searches the user's personal store for a recipient certificate that
                     // has a private key, and it throws when none matches.
-                    X509Store userStore = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-                    userStore.Open(OpenFlags.ReadOnly);
-                    Decryptor.Decrypt(userStore.Certificates);
-                    userStore.Close();
+                    using (X509Store userStore = new X509Store(StoreName.My, StoreLocation.CurrentUser))
+                    {
+                        userStore.Open(OpenFlags.ReadOnly);
+                        Decryptor.Decrypt(userStore.Certificates);
+                    }
                     DecryptedResult = Decryptor.Encode();
                 }
                 catch (Exception ex)
